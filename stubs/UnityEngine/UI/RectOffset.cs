@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine.RectOffset (a layout group's padding).
+namespace UnityEngine
+{
+    public class RectOffset
+    {
+        public int left, right;
+    }
+}

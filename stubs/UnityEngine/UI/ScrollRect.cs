@@ -1,0 +1,9 @@
+// Stand-in for UnityEngine.UI.ScrollRect: only its horizontal scroll position (0 left .. 1 right).
+namespace UnityEngine.UI
+{
+    public class ScrollRect : MonoBehaviour
+    {
+        public RectTransform content;
+        public float horizontalNormalizedPosition;
+    }
+}

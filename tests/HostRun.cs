@@ -1,0 +1,75 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text.RegularExpressions;
+using LitJson;
+
+/// <summary>
+/// Plays the game as a player would: runs the built host as a child process with its own empty save
+/// folder (and, when asked, its own copy of Assets/), types commands and reads what it prints and saves.
+/// </summary>
+public sealed class HostRun
+{
+    public readonly string SaveDir = Path.Combine(Path.GetTempPath(), "fishtest-" + Guid.NewGuid().ToString("N"));
+    string workDir = Directory.GetCurrentDirectory();
+
+    /// <summary>A copy of the repository's Assets/ for this run, changed by edit (given the copy's path).</summary>
+    public HostRun WithAssets(Action<string> edit)
+    {
+        workDir = Path.Combine(SaveDir, "repo");
+        string from = Path.Combine(AssetsDir(), ""), to = Path.Combine(workDir, "Assets");
+        foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            string dest = Path.Combine(to, Path.GetRelativePath(from, f));
+            Directory.CreateDirectory(Path.GetDirectoryName(dest));
+            File.Copy(f, dest);
+        }
+        edit(to);
+        return this;
+    }
+
+    static string AssetsDir()
+    {
+        for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+            if (Directory.Exists(Path.Combine(d.FullName, "Assets", "Scenes"))) return Path.Combine(d.FullName, "Assets");
+        throw new DirectoryNotFoundException("Assets");
+    }
+
+    /// <summary>Starts the game, types the commands, then quit; returns everything it printed.</summary>
+    public string Play(params string[] commands)
+    {
+        var psi = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "host.dll"))
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+            WorkingDirectory = workDir, UseShellExecute = false,
+        };
+        psi.Environment["FISH_SAVE_DIR"] = SaveDir;
+        using var p = Process.Start(psi);
+        var err = p.StandardError.ReadToEndAsync();
+        var outp = p.StandardOutput.ReadToEndAsync();
+        foreach (string c in commands) p.StandardInput.WriteLine(c);
+        p.StandardInput.WriteLine("quit");
+        p.StandardInput.Close();
+        if (!p.WaitForExit(120000)) { p.Kill(true); throw new TimeoutException(string.Join("; ", commands)); }
+        return outp.Result + err.Result;
+    }
+
+    /// <summary>The saved PlayerInfo.json.</summary>
+    public JsonData Player => JsonMapper.ToObject(File.ReadAllText(Path.Combine(SaveDir, "data", "PlayerInfo.json")));
+
+    /// <summary>Writes a save before the game starts: a new save's PlayerInfo.json changed by edit.</summary>
+    public void EditPlayer(Action<JsonData> edit)
+    {
+        if (!File.Exists(Path.Combine(SaveDir, "data", "PlayerInfo.json"))) Play();
+        JsonData p = Player;
+        edit(p);
+        File.WriteAllText(Path.Combine(SaveDir, "data", "PlayerInfo.json"), p.ToJson());
+    }
+
+    /// <summary>The text that `show PATH` printed last for the object whose path ends with path.</summary>
+    public static string Text(string output, string path)
+    {
+        MatchCollection m = Regex.Matches(output, Regex.Escape(path) + " active=\\S+ pos=\\([^)]*\\) text=\"([^\"]*)\"");
+        return m.Count == 0 ? null : m[m.Count - 1].Groups[1].Value;
+    }
+}
