@@ -219,6 +219,9 @@ static class Program
         Selectable sel = go.GetComponent<Selectable>();
         if (sel != null) s += " interactable=" + B(sel.interactable);
         if (img != null) s += " fillAmount=" + img.fillAmount.ToString("0.###", CultureInfo.InvariantCulture);
+        if (img != null) s += " color=" + img.color.r + "," + img.color.g + "," + img.color.b + "," + img.color.a;
+        ScrollRect sr = go.GetComponent<ScrollRect>();
+        if (sr != null) s += " scroll=" + sr.horizontalNormalizedPosition.ToString("0.###", CultureInfo.InvariantCulture);
         Console.WriteLine(s);
     }
 }

@@ -40,6 +40,8 @@ public class FightManager : MonoBehaviour
 
         GameManager.Instance.isFight = true;
         GameManager.Instance.StartFightGameCountDown();
+        ShowAddSpeed();
+        ShowAddInvincible();
     }
     /// <summary>
     /// Spawns a pickup only during play and records it once in the shared list that every fish

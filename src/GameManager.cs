@@ -92,6 +92,12 @@ public class GameManager : MonoBehaviour
         // 浮动宝箱的第一次倒计时随游戏开始；特殊礼包按固定间隔出现
         StartFloatingTreasureCountDown();
         InvokeRepeating("SpecialGiftBagCountDownOver", specialGiftBagInterval, specialGiftBagInterval);
+        // 每天第一次启动，提现的登录天数加一
+        if (Utils.isSameDay(Utils.CurPlayerInfo.lastLoginTime) != 0)
+        {
+            Utils.CurPlayerInfo.tixianLoginDays++;
+        }
+        Utils.CurPlayerInfo.lastLoginTime = Utils.GetCurTimeStamp();
     }
 
     private void OnDestroy()
@@ -328,6 +334,11 @@ public class GameManager : MonoBehaviour
 
     private void FloatingTreasureCountDownOver()
     {
+        // 主界面退出时（战斗中）没人显示宝箱：重新倒计时，回到主界面后宝箱照常出现
+        if (OnFloatingTreasureCountDownOver == null)
+        {
+            StartFloatingTreasureCountDown();
+        }
         OnFloatingTreasureCountDownOver?.Invoke();
     }
 

@@ -62,6 +62,16 @@ public class MyCircleCollider : MonoBehaviour
     {
         // 当前玩家的长度
         float curLength = sp.size.x*sp.transform.localScale.x * 0.5f;
+        // 0. 道具：碰到显示着的道具就拿走（隐藏），火箭加速，星星无敌
+        foreach (Transform daoju in daojuTransList)
+        {
+            if (daoju.gameObject.activeInHierarchy && Vector2.Distance(curTrans.position, daoju.position) <= curLength)
+            {
+                daoju.gameObject.SetActive(false);
+                if (daoju.name == "AddSpeed") fightFish.StartAddSpeedBuff();
+                else fightFish.StartCoroutine("InvincibleBuff");
+            }
+        }
         // 1. 检测 小鱼
         if (smallFishParentList != null && smallFishParentList.Count > 0)
         {
@@ -198,9 +208,9 @@ public class MyCircleCollider : MonoBehaviour
                             //2.5 获取 FightFish 脚本
                             FightFish targetFightFish = bigFishObj.transform.parent.GetComponent<FightFish>();
 
-                            // 2.6 如果活着 并且 等级小于自己  并且 小鱼数量为0
+                            // 2.6 如果活着 并且 等级小于自己  并且 小鱼数量为0 并且 不是无敌
                             if (!targetFightFish.isDeath && fightFish.level > targetFightFish.level
-                                && targetFightFish.SmallFishCount <= 0)
+                                && targetFightFish.SmallFishCount <= 0 && !targetFightFish.curFightPlayerInfo.isInvincible)
                             {
                                 // 记录吃大鱼的时间
                                 time = Time.realtimeSinceStartup;

@@ -91,8 +91,8 @@ public class PlayerFishMove: MonoBehaviour {
             if (Mathf.Abs(h) > 0.5f || Mathf.Abs(v) > 0.5f)
             {
                 isMove = true;
-                return;
             }
+            return;
         }
 
         // The -90 degrees is there because the fish's forward is its local up and Atan2 measures

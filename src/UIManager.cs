@@ -32,8 +32,9 @@ public class UIManager
         {
             panelStack.Peek().OnPause();
         }
-        panel.OnEnter();
+        // 先入栈再 OnEnter：OnEnter 里弹出的面板（失败结算的金币面板）压在它上面，关闭时弹出的是自己
         panelStack.Push(panel);
+        panel.OnEnter();
         return panel;
     }
 

@@ -10,4 +10,5 @@ public enum WatchADSource
     GetFloatingTreasure,    //浮动宝箱
     GameOverGetCoins,       //战斗结束领金币
     GetCoins,               //金币不足时领5分钟收益
+    GetInitFishs,           //战斗开始前带小鱼入场
 }

@@ -60,7 +60,7 @@ public sealed class HostRun
     /// <summary>Writes a save before the game starts: a new save's PlayerInfo.json changed by edit.</summary>
     public void EditPlayer(Action<JsonData> edit)
     {
-        if (!File.Exists(Path.Combine(SaveDir, "data", "PlayerInfo.json"))) Play();
+        if (!File.Exists(Path.Combine(SaveDir, "data", "PlayerInfo.json"))) Play("wait 1");
         JsonData p = Player;
         edit(p);
         File.WriteAllText(Path.Combine(SaveDir, "data", "PlayerInfo.json"), p.ToJson());
