@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using LitJson;
 using Xunit;
+using static HostRun;
 
 /// <summary>
 /// The battle, played in the host: enter, matchmaking, play, pick-ups, the end and the way home. Where
@@ -30,8 +31,6 @@ public class BattleTests
         int j = output.IndexOf("\n> ", i + 1);
         return output.Substring(i, (j < 0 ? output.Length : j) - i);
     }
-
-    static int Count(string text, string s) => Regex.Matches(text, Regex.Escape(s)).Count;
 
     static bool Active(string output, string path) => After(output, "show " + path).Contains(" active=true ");
 

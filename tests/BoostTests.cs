@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static HostRun;
 
 /// <summary>
 /// Issue 4: boosts and rewards (rocket, five-times profit, lucky wheel, reward panel, floating treasure,
@@ -23,32 +24,17 @@ public class BoostTests
 
     static string Now(double offset = 0) => (Utils.GetCurTimeStamp() + offset).ToString("0.0", CultureInfo.InvariantCulture);
 
-    static void Save(HostRun game, string json)
-    {
-        Directory.CreateDirectory(Path.Combine(game.SaveDir, "data"));
-        File.WriteAllText(Path.Combine(game.SaveDir, "data", "PlayerInfo.json"), json);
-    }
-
-    static string Active(string output, string path)
-    {
-        MatchCollection m = Regex.Matches(output, Regex.Escape(path) + " active=(\\S+)");
-        return m.Count == 0 ? null : m[m.Count - 1].Groups[1].Value;
-    }
-
-    static string[] Texts(string output, string path) => Regex.Matches(output, Regex.Escape(path) + " active=\\S+ pos=\\([^)]*\\) text=\"([^\"]*)\"")
-        .Select(m => m.Groups[1].Value).ToArray();
 
     /// <summary>Seconds left on an "mm:ss" timer.</summary>
     static int Secs(string t) => int.Parse(t.Substring(0, 2)) * 60 + int.Parse(t.Substring(3, 2));
 
     /// <summary>How often a name shows in the output (the coins a `tree` printed).</summary>
-    static int Count(string output, string what) => Regex.Matches(output, Regex.Escape(what)).Count;
 
     [Fact]
     public void RocketByAdTriplesIncomeForTwoMinutesWithFallingCoins()
     {
         var game = new HostRun();
-        Save(game, "{\"jinBiNum\":0.0}");
+        game.Save("{\"jinBiNum\":0.0}");
         string output = game.Play("wait 3", "click AccelerateBtn", "click FreeQuickenPanel/root/watchADbtn", "wait 1",
             "show FreeQuickenPanel", "show " + Rocket + "/Text", "show " + Profit, "tree CoinsFalling/coins", "show " + Coins,
             "wait 10", "show " + Coins, "wait 110", "show " + Rocket, "show " + Profit, "wait 4", "tree CoinsFalling/coins");
@@ -70,7 +56,7 @@ public class BoostTests
     {
         // Two free rockets used today: the third goes, the fourth is refused; 199 diamonds buy nothing.
         var game = new HostRun();
-        Save(game, "{\"diamondsNum\":199.0,\"theDayFreeQuickenCount\":2,\"lastFreeQuickenTime\":" + Now() + "}");
+        game.Save("{\"diamondsNum\":199.0,\"theDayFreeQuickenCount\":2,\"lastFreeQuickenTime\":" + Now() + "}");
         string output = game.Play("wait 3", "click AccelerateBtn", "click FreeQuickenPanel/root/watchADbtn", "wait 1",
             "click AccelerateBtn", "click FreeQuickenPanel/root/watchADbtn", "wait 0.5", "show " + Tip, "wait 2",
             "click FreeQuickenPanel/root/costDiamondBtn", "wait 0.5", "show " + Tip, "show " + Diamonds, "show FreeQuickenPanel");
@@ -81,7 +67,7 @@ public class BoostTests
 
         // A new day gives three again; 200 diamonds buy a rocket that adds to the running one.
         var next = new HostRun();
-        Save(next, "{\"diamondsNum\":200.0,\"theDayFreeQuickenCount\":3,\"lastFreeQuickenTime\":" + Now(-2 * 86400) + "}");
+        next.Save("{\"diamondsNum\":200.0,\"theDayFreeQuickenCount\":3,\"lastFreeQuickenTime\":" + Now(-2 * 86400) + "}");
         output = next.Play("wait 3", "click AccelerateBtn", "click FreeQuickenPanel/root/watchADbtn", "wait 1",
             "click AccelerateBtn", "click FreeQuickenPanel/root/costDiamondBtn", "wait 1", "show " + Rocket + "/Text", "show " + Diamonds);
         Assert.InRange(Secs(Texts(output, Rocket + "/Text")[0]), 236, 240);
@@ -94,7 +80,7 @@ public class BoostTests
     {
         // A five-times boost with 20 s left just now (the wheel's reward, resumed from the save).
         var game = new HostRun();
-        Save(game, "{\"jinBiNum\":0.0,\"lastFiveMultipleProfitResidueTimer\":20,\"lastStopFiveMultipleProfitTime\":" + Now() + "}");
+        game.Save("{\"jinBiNum\":0.0,\"lastFiveMultipleProfitResidueTimer\":20,\"lastStopFiveMultipleProfitTime\":" + Now() + "}");
         string output = game.Play("wait 1", "show " + Five + "/Text", "show " + Rocket, "show " + Profit, "show " + Coins,
             "tree FiveMultipleCoinsFalling/coins", "wait 9", "show " + Coins, "wait 11", "show " + Five, "show " + Profit);
         Assert.InRange(Secs(Texts(output, Five + "/Text")[0]), 16, 20);
@@ -111,7 +97,7 @@ public class BoostTests
     public void ABoostResumesAfterARestartLessTheTimeAwayOrEnds()
     {
         var game = new HostRun();
-        Save(game, "{\"diamondsNum\":200.0}");
+        game.Save("{\"diamondsNum\":200.0}");
         game.Play("wait 3", "click AccelerateBtn", "click FreeQuickenPanel/root/costDiamondBtn", "wait 10");
         Assert.InRange((int)game.Player["lastFreeQuickResidueTimer"], 109, 111);
         // Fifty seconds away: about sixty left.
@@ -131,7 +117,7 @@ public class BoostTests
     {
         // One free spin left today and too few diamonds for a paid one.
         var game = new HostRun();
-        Save(game, "{\"jinBiNum\":0.0,\"diamondsNum\":149.0,\"todayFreeTurntableCount\":2,\"lastFreeTurntableTime\":" + Now() + "}");
+        game.Save("{\"jinBiNum\":0.0,\"diamondsNum\":149.0,\"todayFreeTurntableCount\":2,\"lastFreeTurntableTime\":" + Now() + "}");
         string output = game.Play("wait 3", "show ZhuanPanBtn/RedPoint", "click ZhuanPanBtn", "show " + Wheel + "residueText",
             "click " + Wheel + "costDiamondBtn", "wait 0.5", "show " + Tip, "show " + Wheel + "turntable/sector",
             "click " + Wheel + "watchADbtn", "wait 3.5", "show " + Wheel + "turntable/sector", "show CommonRewardPanel/root",
@@ -175,7 +161,7 @@ public class BoostTests
     public void TheWheelGivesThreeFreeSpinsOnANewDayAndAPaidSpinCostsOneHundredFifty()
     {
         var game = new HostRun();
-        Save(game, "{\"diamondsNum\":150.0,\"todayFreeTurntableCount\":3,\"lastFreeTurntableTime\":" + Now(-2 * 86400) + "}");
+        game.Save("{\"diamondsNum\":150.0,\"todayFreeTurntableCount\":3,\"lastFreeTurntableTime\":" + Now(-2 * 86400) + "}");
         string output = game.Play("wait 3", "show ZhuanPanBtn/RedPoint", "click ZhuanPanBtn", "show " + Wheel + "residueText",
             "click " + Wheel + "costDiamondBtn", "wait 0.5", "show " + Diamonds, "wait 4.5", "show CommonRewardPanel");
         Assert.Equal("true", Active(output, "ZhuanPanBtn/RedPoint"));
@@ -189,7 +175,7 @@ public class BoostTests
     {
         // Too few coins to buy: the offer of five minutes' income, then the free diamonds.
         var game = new HostRun();
-        Save(game, "{\"jinBiNum\":0.0}");
+        game.Save("{\"jinBiNum\":0.0}");
         string output = game.Play("wait 3", "click BuyFishBtn", "click GetCoinsPanel/root/watchADBtn", "wait 1", "tree " + Reward,
             "show " + Coins, "click CommonRewardPanel/root/getBtn", "show " + Coins, "wait 0.3", "tree AnimInfosRoot/JinBiAnim",
             "wait 2", "tree AnimInfosRoot/JinBiAnim", "show CommonRewardPanel",
@@ -213,7 +199,7 @@ public class BoostTests
     public void TheTreasureFloatsEveryThirtySecondsAndPaysCoinsOrDiamondsForAnAd()
     {
         var game = new HostRun();
-        Save(game, "{\"jinBiNum\":0.0}");
+        game.Save("{\"jinBiNum\":0.0}");
         string output = game.Play("wait 29", "show " + Treasure, "wait 2", "show " + Treasure, "wait 30", "show " + Treasure,
             "wait 30", "show " + Treasure, "click " + Treasure, "wait 0.5", "show FloatingTreasurePanel/root/rewardCountText",
             "click FloatingTreasurePanel/root/getBtn", "wait 1", "tree " + Reward, "click CommonRewardPanel/root/getBtn", "wait 2",

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using LitJson;
 
@@ -63,13 +64,27 @@ public sealed class HostRun
         if (!File.Exists(Path.Combine(SaveDir, "data", "PlayerInfo.json"))) Play("wait 1");
         JsonData p = Player;
         edit(p);
-        File.WriteAllText(Path.Combine(SaveDir, "data", "PlayerInfo.json"), p.ToJson());
+        Save(p.ToJson());
     }
 
-    /// <summary>The text that `show PATH` printed last for the object whose path ends with path.</summary>
-    public static string Text(string output, string path)
+    /// <summary>Writes a whole save (PlayerInfo.json) before the game starts.</summary>
+    public void Save(string json)
     {
-        MatchCollection m = Regex.Matches(output, Regex.Escape(path) + " active=\\S+ pos=\\([^)]*\\) text=\"([^\"]*)\"");
-        return m.Count == 0 ? null : m[m.Count - 1].Groups[1].Value;
+        Directory.CreateDirectory(Path.Combine(SaveDir, "data"));
+        File.WriteAllText(Path.Combine(SaveDir, "data", "PlayerInfo.json"), json);
     }
+
+    /// <summary>"true"/"false" as each `show` of the object whose path ends with path printed it, in order.</summary>
+    public static string[] Actives(string output, string path) =>
+        Regex.Matches(output, Regex.Escape(path) + " active=(\\S+)").Select(m => m.Groups[1].Value).ToArray();
+
+    public static string Active(string output, string path) => Actives(output, path).LastOrDefault();
+
+    /// <summary>The texts that each `show` of the object whose path ends with path printed, in order.</summary>
+    public static string[] Texts(string output, string path) =>
+        Regex.Matches(output, Regex.Escape(path) + " active=\\S+ pos=\\([^)]*\\) text=\"([^\"]*)\"").Select(m => m.Groups[1].Value).ToArray();
+
+    public static string Text(string output, string path) => Texts(output, path).LastOrDefault();
+
+    public static int Count(string text, string what) => Regex.Matches(text, Regex.Escape(what)).Count;
 }

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static HostRun;
 
 /// <summary>
 /// Issue 2: the start and the economy of the main screen, one test a job, played in the host.
@@ -14,25 +15,7 @@ public class StartTests
     const string Tip = "TipsPanel/Text";
     const string NameField = "ChangeNamePanel/root/NameInputField";
 
-    /// <summary>"true"/"false" as the last `show` of path printed it, null when it was not found.</summary>
-    static string Active(string output, string path)
-    {
-        MatchCollection m = Regex.Matches(output, Regex.Escape(path) + " active=(\\S+)");
-        return m.Count == 0 ? null : m[m.Count - 1].Groups[1].Value;
-    }
-
-    /// <summary>The texts that every `show` of path printed, in order.</summary>
-    static string[] Texts(string output, string path) => Regex.Matches(output, Regex.Escape(path) + " active=\\S+ pos=\\([^)]*\\) text=\"([^\"]*)\"")
-        .Select(m => m.Groups[1].Value).ToArray();
-
     static double[] Nums(string output, string path) => Texts(output, path).Select(t => double.Parse(t, CultureInfo.InvariantCulture)).ToArray();
-
-    /// <summary>A save written before the start: a new player's defaults with these fields changed.</summary>
-    static void Save(HostRun game, string json)
-    {
-        Directory.CreateDirectory(Path.Combine(game.SaveDir, "data"));
-        File.WriteAllText(Path.Combine(game.SaveDir, "data", "PlayerInfo.json"), json);
-    }
 
     [Fact]
     public void NewSaveStartsOnTheMainPanel()
@@ -69,7 +52,7 @@ public class StartTests
     public void FishInPitsPayTheirProfitEveryThreeSeconds()
     {
         var game = new HostRun();
-        Save(game, "{\"jinBiNum\":0.0}");
+        game.Save("{\"jinBiNum\":0.0}");
         double[] coins = Nums(game.Play("wait 3", "show " + Coins, "wait 9", "show " + Coins), Coins);
         // Nine seconds are three payouts of the level-1 fish's profit (4).
         Assert.Equal(12, coins[1] - coins[0]);
@@ -92,7 +75,7 @@ public class StartTests
     public void TooFewCoinsOfferFiveMinutesOfIncomeForAnAd()
     {
         var game = new HostRun();
-        Save(game, "{\"jinBiNum\":0.0}");
+        game.Save("{\"jinBiNum\":0.0}");
         string output = game.Play("wait 3", "click BuyFishBtn", "show GetCoinsPanel/root/coinsText",
             "click GetCoinsPanel/root/watchADBtn", "wait 1", "click CommonRewardPanel/root/getBtn");
         // One level-1 fish: 4 coins every 3 s, 400 in five minutes; the ad pays them.
