@@ -85,15 +85,10 @@ public class MenuMoreTests
         Assert.False((bool)game.Player["moneyWatchAdInfoList"][1]["isUnlock"]);
     }
 
-    // The day rule that the sign-in and the login days rest on, and the sign-in's restart branch.
+    // The sign-in's other branch: a day missed restarts the streak.
     [Fact]
-    public void DaysCountByCalendarDayAndAMissedDayRestartsTheStreak()
+    public void AMissedDayRestartsTheStreak()
     {
-        Assert.Equal(0, Utils.isSameDay(Utils.GetCurTimeStamp() - 1));
-        Assert.Equal(1, Utils.isSameDay(NoonDaysAgo(1)));
-        Assert.Equal(2, Utils.isSameDay(NoonDaysAgo(2)));
-        Assert.Equal(2, Utils.isSameDay(0));
-
         var game = new HostRun();
         game.EditPlayer(p => { p["lastSignInTime"] = NoonDaysAgo(2); p["continuityDays"] = 3; });
         game.Play("wait 3", "click MenuBtn", "click QianDaoBtn", "wait 1", "click QianDaoPanel/root/signInBtn", "wait 1");

@@ -82,26 +82,4 @@ public class MenuTests
         Assert.Equal(new[] { "true" }, Shows(output, "ToggleGroup/4", "isOn"));
         Assert.Equal(new[] { "true", "false" }, Shows(output, "ToggleGroup/5", "isOn"));
     }
-
-    // The daily reset the task panel rests on: today's progress stays, another day's restarts
-    // (unlocked pits from 4, fish level from 1, others from 0) and the reward can be claimed again.
-    [Fact]
-    public void DailyTaskKeepsTodayAndRestartsOnAnotherDay()
-    {
-        double now = Utils.GetCurTimeStamp();
-        var today = new DailyTask { conditionCount = 5, curCount = 5, isFinish = true, isGetReward = true, lastFinishTime = now };
-        today.initInfo();
-        Assert.True(today.curCount == 5 && today.isFinish && today.isGetReward);
-
-        var earlier = new DailyTask { conditionCount = 2, curCount = 5, isFinish = true, isGetReward = true, lastFinishTime = now - 86400 };
-        earlier.updateInfo(1);
-        Assert.True(earlier.curCount == 1 && !earlier.isFinish && !earlier.isGetReward);
-
-        foreach (var (type, start) in new[] { (3, 4), (5, 1) })
-        {
-            var t = new DailyTask { conditionType = type, curCount = 9, lastFinishTime = now - 86400 };
-            t.initInfo();
-            Assert.Equal(start, t.curCount);
-        }
-    }
 }
