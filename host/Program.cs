@@ -91,16 +91,9 @@ static class Program
         catch (Exception e) { Console.WriteLine("[exception] " + e); }
     }
 
-    static PointerEventData Pointer(GameObject press, GameObject over)
-    {
-        var r = new RaycastResult { gameObject = over, depth = over == null ? 0 : 1 };
-        Vector2 p = press.transform.position;
-        return new PointerEventData
-        {
-            position = p, pressPosition = p, pointerPress = press, pointerEnter = over,
-            pointerCurrentRaycast = r, pointerPressRaycast = r
-        };
-    }
+    // A touch at go's position whose raycast hit go (none: nothing hit).
+    static RaycastResult Hit(GameObject go) => new RaycastResult { gameObject = go, depth = go == null ? 0 : 1 };
+    static PointerEventData Pointer(GameObject go) => new PointerEventData { position = go.transform.position, pointerCurrentRaycast = Hit(go) };
 
     static void Click(string path)
     {
@@ -108,18 +101,15 @@ static class Program
         if (go == null) return;
         GameObject target = Handler<IPointerClickHandler>(go);
         if (target == null) { Console.WriteLine("refused: " + path + " (no click handler)"); return; }
-        if (target.GetComponent<Selectable>() != null && !Interactable(target))
+        if (!Interactable(target))
         { Console.WriteLine("refused: " + path + " (not interactable)"); return; }
-        Send<IPointerClickHandler>(target, h => h.OnPointerClick(Pointer(go, go)));
+        Send<IPointerClickHandler>(target, h => h.OnPointerClick(Pointer(go)));
         Engine.Step();
     }
 
     static bool Interactable(GameObject go)
     {
-        if (go.GetComponents<Selectable>().Any(s => !s.interactable)) return false;
-        for (Transform t = go.transform; t != null; t = t.parent)
-            if (t.GetComponents<CanvasGroup>().Any(cg => cg.enabled && !cg.interactable)) return false;
-        return true;
+        return go.GetComponents<Selectable>().All(s => s.interactable);
     }
 
     // Press on FROM, begin dragging, drag over TO (none: over nothing), release; a frame between phases.
@@ -130,16 +120,13 @@ static class Program
         GameObject down = Handler<IPointerDownHandler>(from), up = Handler<IPointerUpHandler>(from);
         GameObject begin = Handler<IBeginDragHandler>(from), drag = Handler<IDragHandler>(from), end = Handler<IEndDragHandler>(from);
         if (down == null && drag == null) { Console.WriteLine("refused: " + a[0] + " (no drag handler)"); return; }
-        PointerEventData e = Pointer(from, from);
-        e.pointerPress = down; e.pointerDrag = drag;
+        PointerEventData e = Pointer(from);
         Send<IPointerDownHandler>(down, h => h.OnPointerDown(e));
         Engine.Step();
         Send<IBeginDragHandler>(begin, h => h.OnBeginDrag(e));
         Engine.Step();
         if (to != null) e.position = to.transform.position;
-        e.delta = e.position - e.pressPosition;
-        e.pointerEnter = to;
-        e.pointerCurrentRaycast = new RaycastResult { gameObject = to, depth = to == null ? 0 : 1 };
+        e.pointerCurrentRaycast = Hit(to);
         Send<IDragHandler>(drag, h => h.OnDrag(e));
         Engine.Step();
         Send<IPointerUpHandler>(up, h => h.OnPointerUp(e));
@@ -153,7 +140,7 @@ static class Program
         if (go == null) return;
         ScrollRect sr = go.GetComponentInChildren<ScrollRect>();
         if (sr == null) { Console.WriteLine("refused: " + a[0] + " (no ScrollRect)"); return; }
-        PointerEventData e = Pointer(sr.gameObject, sr.gameObject);
+        PointerEventData e = Pointer(sr.gameObject);
         Send<IBeginDragHandler>(sr.gameObject, h => h.OnBeginDrag(e));
         sr.horizontalNormalizedPosition = F(a[1]);
         Engine.Step();

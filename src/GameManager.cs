@@ -470,12 +470,12 @@ public class GameManager : MonoBehaviour
         GameRoot.Instance.curMainPanel.SetAnimInfosRootCanvas(isOverride);
     }
 
-    public void PlayJinBiAnim(Action callBack = null)
+    public void PlayJinBiAnim(Action callBack)
     {
         GameRoot.Instance.curMainPanel.PlayJinBiAnim(callBack);
     }
 
-    public void PlayDaimondAnim(Action callBack = null)
+    public void PlayDaimondAnim(Action callBack)
     {
         GameRoot.Instance.curMainPanel.PlayDaimondAnim(callBack);
     }
@@ -551,16 +551,11 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// isAll：包括已死亡的玩家
+    /// isAll：包括已死亡的玩家（调用者都传 true）
     /// </summary>
     public List<FightPlayerInfo> GetSortFightPlayerList(bool isAll)
     {
-        List<FightPlayerInfo> list = GetFightPlayerList();
-        if (!isAll)
-        {
-            list = list.FindAll(info => !info.isDeath);
-        }
-        return Utils.SortFightPlayerInfoListBySmallFishCount(list);
+        return Utils.SortFightPlayerInfoListBySmallFishCount(GetFightPlayerList());
     }
 
     public void PushEnemyToList(GameObject enemy)

@@ -10,8 +10,6 @@ public class GetCoinsPanel : BasePanel
     private CanvasGroup mCanvasGroup;
     private GameObject rootObj;
     private Text coinsText;
-    private Button watchADBtn;
-    private Button closeBtn;
 
     private double mCoins;
 
@@ -20,9 +18,9 @@ public class GetCoinsPanel : BasePanel
         mCanvasGroup = gameObject.GetComponent<CanvasGroup>();
         rootObj = transform.Find("root").gameObject;
         coinsText = rootObj.transform.Find("coinsText").GetComponent<Text>();
-        watchADBtn = rootObj.transform.Find("watchADBtn").GetComponent<Button>();
+        Button watchADBtn = rootObj.transform.Find("watchADBtn").GetComponent<Button>();
         watchADBtn.onClick.AddListener(OnWatchADBtnClick);
-        closeBtn = rootObj.transform.Find("closeBtn").GetComponent<Button>();
+        Button closeBtn = rootObj.transform.Find("closeBtn").GetComponent<Button>();
         closeBtn.onClick.AddListener(OnCloseBtnClick);
     }
 

@@ -67,7 +67,6 @@ public class GetInitFishsFtPanel : BasePanel
     /// </summary>
     private void StartFight(int initFishCount)
     {
-        mCanvasGroup.blocksRaycasts = false;
         GameManager.Instance.initFishFightCount = initFishCount;
         SceneManager.LoadScene(2);
     }

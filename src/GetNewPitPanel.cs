@@ -10,14 +10,13 @@ public class GetNewPitPanel : BasePanel
     private CanvasGroup mCanvasGroup;
     private GameObject rootObj;
     private Image iconImg;
-    private Button closeBtn;
 
     private void Awake()
     {
         mCanvasGroup = gameObject.GetComponent<CanvasGroup>();
         rootObj = transform.Find("root").gameObject;
         iconImg = rootObj.transform.Find("icon").GetComponent<Image>();
-        closeBtn = rootObj.transform.Find("closeBtn").GetComponent<Button>();
+        Button closeBtn = rootObj.transform.Find("closeBtn").GetComponent<Button>();
         closeBtn.onClick.AddListener(OnCloseBtnClick);
     }
 

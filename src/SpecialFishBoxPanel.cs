@@ -12,8 +12,6 @@ public class SpecialFishBoxPanel : BasePanel
     private Image fishIcon;
     private Text levelText;
     private Text nameText;
-    private Button getBtn;
-    private Button closeBtn;
 
     private int mLevel = 1;
 
@@ -24,10 +22,10 @@ public class SpecialFishBoxPanel : BasePanel
         fishIcon = rootObj.transform.Find("fishIcon").GetComponent<Image>();
         levelText = rootObj.transform.Find("levelText").GetComponent<Text>();
         nameText = rootObj.transform.Find("nameText").GetComponent<Text>();
-        getBtn = rootObj.transform.Find("getBtn").GetComponent<Button>();
+        Button getBtn = rootObj.transform.Find("getBtn").GetComponent<Button>();
         getBtn.onClick.AddListener(OnGetBtnClick);
         // 宝箱已经开启，关闭也会领取这条鱼
-        closeBtn = rootObj.transform.Find("closeBtn").GetComponent<Button>();
+        Button closeBtn = rootObj.transform.Find("closeBtn").GetComponent<Button>();
         closeBtn.onClick.AddListener(OnGetBtnClick);
     }
 

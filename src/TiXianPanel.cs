@@ -27,9 +27,8 @@ public class TiXianPanel : BasePanel
         itemList = new List<Transform>();
         for (int i = 0; i < Utils.CurPlayerInfo.moneyWatchAdInfoList.Count; i++)
         {
-            GameObject ui = GameObject.Instantiate(itemPrefab);
+            GameObject ui = Instantiate(itemPrefab, contentTrans);
             ui.name = (i + 1).ToString();
-            ui.transform.SetParent(contentTrans, false);
             ui.SetActive(true);
             int index = i;
             ui.transform.Find("unlockBtn").GetComponent<Button>().onClick.AddListener(() => OnUnlockBtnClick(index));

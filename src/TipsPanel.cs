@@ -20,9 +20,7 @@ public class TipsPanel : MonoBehaviour
     public void SetText(string tips)
     {
         tipsText.text = tips;
-        // Started by name so a new text restarts the timer instead of adding a second one.
-        StopCoroutine("hideTips");
-        StartCoroutine("hideTips");
+        StartCoroutine(hideTips());
     }
 
     private IEnumerator hideTips()

@@ -11,9 +11,7 @@ public class TuJianPanel : BasePanel
     private CanvasGroup mCanvasGroup;
     private GameObject rootObj;
 
-    private Transform contentTrans;
-    private GameObject fishItemPrefab;
-    private List<FishToggleItem> fishItemList;
+    private List<FishToggleItem> fishItemList = new List<FishToggleItem>();
 
     private Image infoIcon;
     private Text infoNameText;
@@ -30,20 +28,13 @@ public class TuJianPanel : BasePanel
         infoNameText = rootObj.transform.Find("info/nameText").GetComponent<Text>();
         infoDescribeText = rootObj.transform.Find("info/describeText").GetComponent<Text>();
 
-        contentTrans = rootObj.transform.Find("Content");
-        fishItemPrefab = rootObj.transform.Find("fishItem").gameObject;
-        fishItemPrefab.SetActive(false);
-        initFish();
-    }
-
-    void initFish()
-    {
-        fishItemList = new List<FishToggleItem>();
+        // 每种鱼一个，从隐藏的模板复制
+        Transform contentTrans = rootObj.transform.Find("Content");
+        GameObject fishItemPrefab = rootObj.transform.Find("fishItem").gameObject;
         foreach (KeyValuePair<string, FishData> item in ExternalDataManager.FishDataInfo)
         {
-            GameObject ui = GameObject.Instantiate(fishItemPrefab);
+            GameObject ui = Instantiate(fishItemPrefab, contentTrans);
             ui.name = item.Key;
-            ui.transform.SetParent(contentTrans, false);
             ui.SetActive(true);
             FishToggleItem toggleItem = ui.GetComponent<FishToggleItem>();
             toggleItem.lv = item.Value.level;

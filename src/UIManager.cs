@@ -70,8 +70,7 @@ public class UIManager
     private BasePanel GetPanel(UIPanelType panelType)
     {
         BasePanel panel;
-        // A destroyed panel equals null, so it is made again.
-        if (panelDict.TryGetValue(panelType, out panel) && panel != null)
+        if (panelDict.TryGetValue(panelType, out panel))
         {
             return panel;
         }

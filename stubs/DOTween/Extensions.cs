@@ -47,19 +47,12 @@ namespace DG.Tweening
             });
         }
 
-        // Fast turns each axis the short way; FastBeyond360 turns the whole difference to the end angles.
-        public static Tweener DOLocalRotate(this Transform t, Vector3 end, float d, RotateMode mode = RotateMode.Fast)
+        // FastBeyond360 turns the whole difference to the end angles.
+        public static Tweener DOLocalRotate(this Transform t, Vector3 end, float d, RotateMode mode)
         {
-            Vector3 s = default, e = end;
-            return new Tweener(t, d, () =>
-            {
-                s = t.localEulerAngles;
-                if (mode == RotateMode.Fast)
-                    e = new Vector3(s.x + Short(end.x - s.x), s.y + Short(end.y - s.y), s.z + Short(end.z - s.z));
-            }, f => t.localEulerAngles = L(s, e, f));
+            Vector3 s = default;
+            return new Tweener(t, d, () => s = t.localEulerAngles, f => t.localEulerAngles = L(s, end, f));
         }
-
-        static float Short(float a) => ((a % 360) + 540) % 360 - 180;
 
         // A linear path from the current local position through the way points at constant speed.
         public static Tweener DOLocalPath(this Transform t, Vector3[] path, float d, PathType pathType, PathMode pathMode, int resolution)

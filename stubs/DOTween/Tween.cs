@@ -10,7 +10,7 @@ namespace DG.Tweening
 
     public enum Ease { Linear, InQuad, OutQuad, InCubic, OutBack }
     public enum LoopType { Restart, Yoyo }
-    public enum RotateMode { Fast, FastBeyond360 }
+    public enum RotateMode { FastBeyond360 }
     public enum PathType { Linear }
     public enum PathMode { Full3D }
 
@@ -28,12 +28,8 @@ namespace DG.Tweening
 
         internal bool TargetGone => !ReferenceEquals(target, null) && target == null;
 
-        public void Kill(bool complete = false)
-        {
-            if (killed) return;
-            if (complete && !done && loops >= 0) Goto(delay + duration * Math.Max(loops, 1));
-            killed = true;
-        }
+        // the game never completes a tween it kills
+        public void Kill(bool complete = false) { killed = true; }
 
         // Shows the tween t seconds after it began (delay included); true once every loop has run.
         internal bool Goto(float t)

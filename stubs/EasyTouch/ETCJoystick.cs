@@ -6,9 +6,7 @@ using UnityEngine.Events;
 
 public class ETCJoystick : MonoBehaviour
 {
-    public class OnMoveHandler : UnityEvent<Vector2> { }
-
-    public OnMoveHandler onMove = new OnMoveHandler();
+    public UnityEvent<Vector2> onMove = new UnityEvent<Vector2>();
 
     internal static readonly List<ETCJoystick> active = new List<ETCJoystick>();
 

@@ -25,7 +25,7 @@ public class PolyNav2D : MonoBehaviour
         }
     }
 
-    public float padding = 0.5f;
+    const float padding = 0.5f;
     internal static PolyNav2D current;
 
     void Awake() { current = this; }

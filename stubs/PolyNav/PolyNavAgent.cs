@@ -7,7 +7,6 @@ using UnityEngine;
 public class PolyNavAgent : MonoBehaviour
 {
     public float maxSpeed = 3.5f;
-    public PolyNav2D map;
     public event Action OnDestinationReached;
     public event Action OnDestinationInvalid;
 
@@ -16,7 +15,7 @@ public class PolyNavAgent : MonoBehaviour
 
     public void SetDestination(Vector2 goal)
     {
-        if (map == null) map = PolyNav2D.current;
+        PolyNav2D map = PolyNav2D.current;
         if (map == null) { Debug.LogWarning("PolyNavAgent: no PolyNav2D map"); return; }
         int id = ++requested;
         map.FindPath(transform.position, goal, this, (p, ok) => Arrive(id, p, ok));

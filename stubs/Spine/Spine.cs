@@ -6,9 +6,8 @@ namespace Spine
 {
     public class Animation
     {
-        public const float FixedDuration = 1f;
         public string Name { get; }
-        public float Duration { get; } = FixedDuration;
+        public float Duration { get; } = 1f;
         internal Animation(string name) { Name = name; }
     }
 
@@ -32,7 +31,6 @@ namespace Spine
     public class TrackEntry
     {
         public Animation Animation { get; internal set; }
-        public bool Loop { get; internal set; }
     }
 
     public class AnimationState
@@ -45,7 +43,7 @@ namespace Spine
             SetAnimation(trackIndex, Data.SkeletonData.FindAnimation(animationName), loop);
 
         public TrackEntry SetAnimation(int trackIndex, Animation animation, bool loop) =>
-            tracks[trackIndex] = new TrackEntry { Animation = animation, Loop = loop };
+            tracks[trackIndex] = new TrackEntry { Animation = animation };
 
         // A finished entry that does not loop stays current, held on its last frame.
         public TrackEntry GetCurrent(int trackIndex) => tracks.TryGetValue(trackIndex, out var e) ? e : null;

@@ -8,12 +8,8 @@ namespace UnityEngine
 {
     public class AndroidJavaObject
     {
-        public AndroidJavaObject(string className, params object[] args) { }
-
-        public T GetStatic<T>(string fieldName)
-        {
-            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default(T);
-        }
+        // the activity: the only static field the game asks for
+        public T GetStatic<T>(string fieldName) where T : AndroidJavaObject { return (T)new AndroidJavaObject(); }
 
         public void Call(string methodName, params object[] args)
         {
@@ -34,6 +30,6 @@ namespace UnityEngine
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className) { }
+        public AndroidJavaClass(string className) { }
     }
 }

@@ -10,18 +10,16 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
-        // a GameObject (or its component) from Assets/Resources/<path>.txt; other types a blank asset
+        // the GameObject of Assets/Resources/<path>.txt
         public static T Load<T>(string path) where T : Object
         {
-            if (typeof(T) != typeof(GameObject) && !typeof(Component).IsAssignableFrom(typeof(T)))
-                return (T)Layout.Placeholder(typeof(T), path);
             if (!prefabs.TryGetValue(path, out GameObject go))
             {
                 string file = Application.dataPath + "/Resources/" + path + ".txt";
                 if (!File.Exists(file)) { Debug.LogWarning("Resources.Load: no " + file); return null; }
                 go = prefabs[path] = Layout.Load(file)[0];
             }
-            return go as T ?? go.GetComponent<T>();
+            return go as T;
         }
     }
 

@@ -11,7 +11,6 @@ namespace UnityEngine
         internal bool self = true, asset, dontDestroy, dying;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { Engine.GoLive(this); }
         internal GameObject(string name, bool asAsset)
         {
@@ -35,8 +34,6 @@ namespace UnityEngine
             self = value;
             if (activeInHierarchy != before) Engine.Activate(this, !before);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         internal Component AddRaw(Type t)
         {
@@ -73,17 +70,18 @@ namespace UnityEngine
             foreach (Component c in comps) if (c is T t) list.Add(t);
             return list.ToArray();
         }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        // the active ones
+        public T[] GetComponentsInChildren<T>()
         {
             var list = new List<T>();
-            Collect(this, list, includeInactive);
+            Collect(this, list);
             return list.ToArray();
         }
-        static void Collect<T>(GameObject go, List<T> list, bool inactive)
+        static void Collect<T>(GameObject go, List<T> list)
         {
-            if (!inactive && !go.activeInHierarchy) return;
+            if (!go.activeInHierarchy) return;
             foreach (Component c in go.comps) if (c is T t) list.Add(t);
-            foreach (Transform ch in go.transform.children) Collect(ch.gameObject, list, inactive);
+            foreach (Transform ch in go.transform.children) Collect(ch.gameObject, list);
         }
         public T GetComponentInChildren<T>()
         {
@@ -91,7 +89,7 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : default(T);
         }
 
-        public void SendMessage(string methodName, object value = null)
+        public void SendMessage(string methodName, object value)
         {
             bool any = false;
             foreach (Component c in comps.ToArray())

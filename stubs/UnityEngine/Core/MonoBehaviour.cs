@@ -22,15 +22,13 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + go.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = this, name = name, root = e };
+            var c = new Coroutine { owner = this, name = name };
             c.stack.Push(e);
             routines.Add(c);
             Engine.Advance(c);
             return c;
         }
 
-        public void StopCoroutine(IEnumerator routine) { Stop(c => c.root == routine); }
-        public void StopCoroutine(Coroutine routine) { Stop(c => c == routine); }
         public void StopCoroutine(string methodName) { Stop(c => c.name == methodName); }
         public void StopAllCoroutines() { Stop(c => true); }
         void Stop(System.Predicate<Coroutine> match)
@@ -45,13 +43,10 @@ namespace UnityEngine
         public void CancelInvoke(string methodName) { timers.RemoveAll(t => t.name == methodName); }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal string name;
-        internal IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal double until;
@@ -59,26 +54,21 @@ namespace UnityEngine
         internal bool done;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
+    // a nested routine that yields null each frame until the predicate holds
+    public sealed class WaitUntil : IEnumerator
     {
         readonly System.Func<bool> predicate;
         public WaitUntil(System.Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
+        public object Current { get { return null; } }
+        public bool MoveNext() { return !predicate(); }
+        public void Reset() { }
     }
 }

@@ -20,26 +20,26 @@ namespace UnityEngine
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        public static T Instantiate<T>(T original) where T : Object { return Clone(original, null, null, default(Quaternion)); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return Clone(original, parent, null, default(Quaternion)); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return Clone(original, null, position, rotation); }
+        // the game only copies GameObjects
+        public static GameObject Instantiate(GameObject original) { return Clone(original, null, null, default(Quaternion)); }
+        public static GameObject Instantiate(GameObject original, Transform parent) { return Clone(original, parent, null, default(Quaternion)); }
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) { return Clone(original, null, position, rotation); }
 
-        static T Clone<T>(T original, Transform parent, Vector3? pos, Quaternion rot) where T : Object
+        static GameObject Clone(GameObject src, Transform parent, Vector3? pos, Quaternion rot)
         {
-            GameObject src = original as GameObject;
-            if (src == null) return original;
-            var map = new Dictionary<Object, Object>();
-            GameObject go = Engine.CloneTree(src, map);
+            if (src == null) return src;
+            GameObject go = Engine.CloneTree(src);
             go.name = src.name + "(Clone)";
             if (parent != null) go.transform.SetParent(parent, false);
             if (pos.HasValue) { go.transform.position = pos.Value; go.transform.rotation = rot; }
             Engine.GoLive(go);
-            return (T)map[original];
+            return go;
         }
 
-        public static void Destroy(Object obj, float t = 0f)
+        // at the end of the frame
+        public static void Destroy(Object obj)
         {
-            if (!Dead(obj)) Engine.destroyQueue.Add((obj, Time.timeD + t));
+            if (!Dead(obj)) Engine.destroyQueue.Add(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)

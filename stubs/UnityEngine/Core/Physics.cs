@@ -68,7 +68,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5f;
+        const float orthographicSize = 5f;
 
         // the enabled Camera on the active object tagged MainCamera
         public static Camera main

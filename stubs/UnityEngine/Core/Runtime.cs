@@ -1,4 +1,5 @@
-// Stands in for UnityEngine's Time, Debug, Application, Screen, Input, PlayerPrefs and Gizmos.
+// Stands in for UnityEngine's Time, Debug, Application, Screen, Input, PlayerPrefs, Gizmos and the
+// script attributes (SerializeField, HideInInspector, RequireComponent).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -6,16 +7,14 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { WindowsEditor, WindowsPlayer, OSXPlayer, LinuxPlayer, Android, IPhonePlayer }
-    public enum ScreenOrientation { Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+    public enum RuntimePlatform { LinuxPlayer, Android }
+    public enum ScreenOrientation { Portrait }
 
     public static class Time
     {
-        internal static double timeD, realD;
-        public static float timeScale = 1f;
-        public static float deltaTime { get { return 0.02f * timeScale; } }
-        public static float time { get { return (float)timeD; } }
-        public static float realtimeSinceStartup { get { return (float)realD; } }
+        internal static double timeD;
+        public static float deltaTime { get { return 0.02f; } }
+        public static float realtimeSinceStartup { get { return (float)timeD; } }
         public static int frameCount { get; internal set; }
     }
 
@@ -77,9 +76,9 @@ namespace UnityEngine
             }
         }
         public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-        public static int GetInt(string key, int defaultValue = 0) { return Prefs.TryGetValue(key, out int v) ? v : defaultValue; }
+        public static int GetInt(string key) { return Prefs.TryGetValue(key, out int v) ? v : 0; }
         public static void SetInt(string key, int value) { Prefs[key] = value; Save(); }
-        public static void Save() { File.WriteAllText(File_, JsonSerializer.Serialize(Prefs)); }
+        static void Save() { File.WriteAllText(File_, JsonSerializer.Serialize(Prefs)); }
     }
 
     public static class Gizmos

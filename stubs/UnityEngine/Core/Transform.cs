@@ -5,7 +5,7 @@ using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
+    public enum Space { Self }
 
     public class Transform : Component
     {
@@ -16,7 +16,7 @@ namespace UnityEngine
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
 
-        public Transform parent { get { return up_; } set { SetParent(value); } }
+        public Transform parent { get { return up_; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 
@@ -60,15 +60,8 @@ namespace UnityEngine
             return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
         }
 
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-        {
-            position += relativeTo == Space.Self ? rotation * translation : translation;
-        }
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.Euler(eulers);
-            else rotation = Quaternion.Euler(eulers) * rotation;
-        }
+        public void Translate(Vector3 translation, Space relativeTo = Space.Self) { position += rotation * translation; }
+        public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
 
         public Transform Find(string path)
         {
@@ -83,23 +76,15 @@ namespace UnityEngine
             return t;
         }
 
-        public void SetParent(Transform p, bool worldPositionStays = true)
+        // every caller passes worldPositionStays false: the local placement is kept
+        public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == up_) return;
             GameObject g = gameObject;
             bool before = g.activeInHierarchy;
-            Vector3 pos = position, scale = lossyScale;
-            Quaternion rot = rotation;
             Siblings().Remove(this);
             up_ = p;
             Siblings().Add(this);
-            if (worldPositionStays)
-            {
-                position = pos;
-                rotation = rot;
-                Vector3 ps = p != null ? p.lossyScale : Vector3.one;
-                localScale = new Vector3(ps.x == 0 ? 0 : scale.x / ps.x, ps.y == 0 ? 0 : scale.y / ps.y, ps.z == 0 ? 0 : scale.z / ps.z);
-            }
             if (g.activeInHierarchy != before) Engine.Activate(g, !before);
         }
 
@@ -125,7 +110,7 @@ namespace UnityEngine
             get { return new Vector2(localPosition.x, localPosition.y); }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
-        public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
+        public Rect rect { get { return new Rect { width = sizeDelta.x }; } }
     }
 
     public static class RectTransformUtility

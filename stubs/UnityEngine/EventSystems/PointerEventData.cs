@@ -1,13 +1,10 @@
 // Stand-in for UnityEngine.EventSystems' event data: what the host fills for a touch.
 namespace UnityEngine.EventSystems
 {
-    public class BaseEventData { }
-
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
-        public Vector2 position, delta, pressPosition;
-        public RaycastResult pointerCurrentRaycast, pointerPressRaycast;
-        public GameObject pointerEnter, pointerPress, pointerDrag;
+        public Vector2 position;
+        public RaycastResult pointerCurrentRaycast;
         public Camera pressEventCamera;
     }
 

@@ -1,9 +1,8 @@
-// Stand-in for UnityEngine.Rect (position of the lower-left corner and size).
+// Stand-in for UnityEngine.Rect: only its width.
 namespace UnityEngine
 {
     public struct Rect
     {
-        public float x, y, width, height;
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public float width;
     }
 }

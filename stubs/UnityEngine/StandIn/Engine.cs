@@ -13,7 +13,7 @@ namespace UnityEngine.StandIn
         internal class Timer { public string name; public double at; public float rate; }
 
         internal static readonly List<Transform> roots = new List<Transform>();
-        internal static readonly List<(Object obj, double at)> destroyQueue = new List<(Object, double)>();
+        internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static readonly List<Coroutine> endOfFrame = new List<Coroutine>();
         internal static readonly List<Action> later = new List<Action>();
         internal static int pendingScene = -1;
@@ -28,8 +28,7 @@ namespace UnityEngine.StandIn
         public static void Step()
         {
             Time.frameCount++;
-            Time.timeD += 0.02 * Time.timeScale;
-            Time.realD += 0.02;
+            Time.timeD += 0.02;
             Action[] acts = later.ToArray();
             later.Clear();
             foreach (Action a in acts) Guard(a);
@@ -42,8 +41,7 @@ namespace UnityEngine.StandIn
             Phase("FixedUpdate");
             Phase("Update");
             foreach (MonoBehaviour b in Behaviours())
-                if (b.routines.Count > 0)
-                    foreach (Coroutine c in b.routines.ToArray()) if (Ready(c)) Advance(c);
+                foreach (Coroutine c in b.routines.ToArray()) if (Ready(c)) Advance(c);
             foreach (MonoBehaviour b in Behaviours())
                 foreach (Timer t in b.timers.ToArray())
                     if (!b.destroyed && b.timers.Contains(t) && Time.timeD + 1e-6 >= t.at)
@@ -55,12 +53,9 @@ namespace UnityEngine.StandIn
             Coroutine[] eof = endOfFrame.ToArray();
             endOfFrame.Clear();
             foreach (Coroutine c in eof) if (!c.done) Advance(c);
-            foreach (var d in destroyQueue.ToArray())
-                if (d.at <= Time.timeD + 1e-6)
-                {
-                    destroyQueue.Remove(d);
-                    DestroyNow(d.obj);
-                }
+            Object[] dead = destroyQueue.ToArray();
+            destroyQueue.Clear();
+            foreach (Object d in dead) DestroyNow(d);
             if (pendingScene >= 0)
             {
                 int i = pendingScene;
@@ -78,7 +73,7 @@ namespace UnityEngine.StandIn
         static void Phase(string message)
         {
             foreach (MonoBehaviour b in Behaviours())
-                if (b.started && Method(b.GetType(), message) != null && b.isActiveAndEnabled) Send(b, message);
+                if (b.started && b.isActiveAndEnabled) Send(b, message);
         }
 
         static List<MonoBehaviour> Behaviours()
@@ -248,9 +243,7 @@ namespace UnityEngine.StandIn
         static bool Ready(Coroutine c)
         {
             if (c.done || c.wait is WaitForEndOfFrame || c.frame == Time.frameCount) return false;
-            if (c.wait is WaitForSeconds) return Time.timeD + 1e-6 >= c.until;
-            if (c.wait is Coroutine other) return other.done;
-            return true;
+            return !(c.wait is WaitForSeconds) || Time.timeD + 1e-6 >= c.until;
         }
 
         // runs a coroutine to its next yield
@@ -283,8 +276,9 @@ namespace UnityEngine.StandIn
 
         // --- Instantiate ---
 
-        internal static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
+        internal static GameObject CloneTree(GameObject src)
         {
+            var map = new Dictionary<Object, Object>();
             var pairs = new List<(Component, Component)>();
             GameObject root = Copy(src, null, map, pairs);
             foreach (var (a, b) in pairs) CopyFields(a, b, a.GetType(), map);

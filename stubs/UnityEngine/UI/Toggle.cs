@@ -27,7 +27,7 @@ namespace UnityEngine.UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (!interactable || (isOn && group != null && !group.allowSwitchOff)) return;
+            if (!interactable || (isOn && group != null)) return;
             isOn = !isOn;
         }
     }
