@@ -112,11 +112,13 @@ static class Program
         return go.GetComponents<Selectable>().All(s => s.interactable);
     }
 
-    // Press on FROM, begin dragging, drag over TO (none: over nothing), release; a frame between phases.
+    // Press on FROM, begin dragging, drag over TO (none, or FROM itself, which lets rays pass: over nothing),
+    // release; a frame between phases.
     static void Drag(string[] a)
     {
         GameObject from = Find(a[0]), to = null;
         if (from == null || a[1] != "none" && (to = Find(a[1], false)) == null) return;
+        if (to == from) to = null;
         GameObject down = Handler<IPointerDownHandler>(from), up = Handler<IPointerUpHandler>(from);
         GameObject begin = Handler<IBeginDragHandler>(from), drag = Handler<IDragHandler>(from), end = Handler<IEndDragHandler>(from);
         if (down == null && drag == null) { Console.WriteLine("refused: " + a[0] + " (no drag handler)"); return; }

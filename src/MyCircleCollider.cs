@@ -68,8 +68,14 @@ public class MyCircleCollider : MonoBehaviour
             if (daoju.gameObject.activeInHierarchy && Vector2.Distance(curTrans.position, daoju.position) <= curLength)
             {
                 daoju.gameObject.SetActive(false);
-                if (daoju.name == "AddSpeed") fightFish.StartAddSpeedBuff();
-                else fightFish.StartCoroutine("InvincibleBuff");
+                if (daoju.name == "AddSpeed")
+                {
+                    fightFish.StartAddSpeedBuff();
+                }
+                else
+                {
+                    fightFish.StartCoroutine("InvincibleBuff");
+                }
             }
         }
         // 1. 检测 小鱼

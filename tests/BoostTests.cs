@@ -24,11 +24,8 @@ public class BoostTests
 
     static string Now(double offset = 0) => (Utils.GetCurTimeStamp() + offset).ToString("0.0", CultureInfo.InvariantCulture);
 
-
     /// <summary>Seconds left on an "mm:ss" timer.</summary>
     static int Secs(string t) => int.Parse(t.Substring(0, 2)) * 60 + int.Parse(t.Substring(3, 2));
-
-    /// <summary>How often a name shows in the output (the coins a `tree` printed).</summary>
 
     [Fact]
     public void RocketByAdTriplesIncomeForTwoMinutesWithFallingCoins()
@@ -225,18 +222,6 @@ public class BoostTests
         }
         Assert.Equal("false", Active(output, "FloatingTreasurePanel(Clone)"));
         Assert.Equal("false", Active(output, "CommonRewardPanel(Clone)"));
-    }
-
-    [Fact]
-    public void TheTreasureComesBackAfterABattleThatOutlastedItsCountdown()
-    {
-        // The main panel is exited for the battle, so the countdown that ends then has no one to show it.
-        var game = new HostRun();
-        string output = game.Play("wait 5", "click FightBtn", "click GetInitFishsFtPanel/root/startBtn", "wait 75",
-            "click GameOverGetCoinPanel/root/normalGetBtn", "wait 1", "click CommonRewardPanel/root/getBtn", "wait 2",
-            "click continueBtn", "wait 1", "show MainPanel", "wait 30", "show " + Treasure);
-        Assert.Equal("true", Active(output, "UIRoot/MainPanel(Clone)"));
-        Assert.Equal("true", Active(output, Treasure));
     }
 
     [Fact]

@@ -74,17 +74,33 @@ public sealed class HostRun
         File.WriteAllText(Path.Combine(SaveDir, "data", "PlayerInfo.json"), json);
     }
 
-    /// <summary>"true"/"false" as each `show` of the object whose path ends with path printed it, in order.</summary>
-    public static string[] Actives(string output, string path) =>
-        Regex.Matches(output, Regex.Escape(path) + " active=(\\S+)").Select(m => m.Groups[1].Value).ToArray();
+    /// <summary>Every `show` line's field for an object whose path ends with path, in order.</summary>
+    public static string[] Shows(string output, string path, string field) =>
+        Regex.Matches(output, Regex.Escape(path) + " (?:[^\\n]*? )?" + field + "=(\"[^\"]*\"|\\([^)]*\\)|\\S+)")
+            .Select(m => m.Groups[1].Value.Trim('"')).ToArray();
+
+    public static string[] Actives(string output, string path) => Shows(output, path, "active");
 
     public static string Active(string output, string path) => Actives(output, path).LastOrDefault();
 
-    /// <summary>The texts that each `show` of the object whose path ends with path printed, in order.</summary>
-    public static string[] Texts(string output, string path) =>
-        Regex.Matches(output, Regex.Escape(path) + " active=\\S+ pos=\\([^)]*\\) text=\"([^\"]*)\"").Select(m => m.Groups[1].Value).ToArray();
+    public static string[] Texts(string output, string path) => Shows(output, path, "text");
 
     public static string Text(string output, string path) => Texts(output, path).LastOrDefault();
+
+    /// <summary>What a command printed, up to the next command (its last use).</summary>
+    public static string After(string output, string command)
+    {
+        int i = output.LastIndexOf("> " + command + "\n");
+        int j = output.IndexOf("\n> ", i + 1);
+        return output.Substring(i, (j < 0 ? output.Length : j) - i);
+    }
+
+    /// <summary>The saved curCount of the first task with this condition type in tasks (DailyTaskInfo or AchievementTaskInfo).</summary>
+    public int TaskCount(string tasks, int conditionType)
+    {
+        JsonData list = JsonMapper.ToObject(File.ReadAllText(Path.Combine(SaveDir, "data", tasks + ".json")));
+        return (int)list.Cast<JsonData>().First(t => (int)t["conditionType"] == conditionType)["curCount"];
+    }
 
     public static int Count(string text, string what) => Regex.Matches(text, Regex.Escape(what)).Count;
 }

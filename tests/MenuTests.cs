@@ -1,17 +1,12 @@
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using LitJson;
 using Xunit;
+using static HostRun;
 
 /// <summary>Shop, task and rank panels (issue 5, jobs 1–3), played through the host.</summary>
 public class MenuTests
 {
-    // Every `show` line's field for an object whose path ends with path, in order.
-    static string[] Shows(string output, string path, string field) =>
-        Regex.Matches(output, Regex.Escape(path) + " (?:[^\\n]*? )?" + field + "=(\"[^\"]*\"|\\S+)")
-            .Select(m => m.Groups[1].Value.Trim('"')).ToArray();
-
     [Fact]
     public void ShopBuysUnlockedLevelsIntoTheFirstEmptyPit()
     {

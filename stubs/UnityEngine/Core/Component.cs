@@ -20,20 +20,7 @@ namespace UnityEngine
     {
         internal bool on = true, awoken, live; // live: OnEnable sent, OnDisable not yet
 
-        public bool enabled
-        {
-            get { return on; }
-            set
-            {
-                if (on == value) return;
-                on = value;
-                if (awoken && !destroyed && go.activeInHierarchy && live != value)
-                {
-                    live = value;
-                    Engine.Send(this, value ? "OnEnable" : "OnDisable");
-                }
-            }
-        }
+        public bool enabled { get { return on; } }
         public bool isActiveAndEnabled { get { return on && !destroyed && go.activeInHierarchy; } }
     }
 }

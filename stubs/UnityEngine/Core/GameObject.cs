@@ -45,8 +45,6 @@ namespace UnityEngine
 
         public Component AddComponent(Type t)
         {
-            foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
-                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             Component c = AddRaw(t);
             Engine.Normalize(c);
             if (activeInHierarchy) Engine.Wake(c);
