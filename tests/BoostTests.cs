@@ -121,7 +121,7 @@ public class BoostTests
             "wait 1.5", "show " + Wheel + "residueText", "tree " + Reward, "show " + Coins, "click CommonRewardPanel/root/getBtn", "wait 2",
             "show " + Coins, "show " + Diamonds, "show " + Rocket, "show " + Five, "show " + Rocket + "/Text",
             "click " + Wheel + "watchADbtn", "wait 0.5", "show " + Tip, "click " + Wheel + "btnClose", "show ZhuanPanBtn/RedPoint");
-        string[] reds = Regex.Matches(output, "ZhuanPanBtn/RedPoint active=(\\S+)").Select(m => m.Groups[1].Value).ToArray();
+        string[] reds = Actives(output, "ZhuanPanBtn/RedPoint");
         Assert.Equal(new[] { "true", "false" }, reds);
         Assert.Equal(new[] { "免费次数：1/3", "免费次数：0/3" }, Texts(output, "residueText"));
         Assert.Equal(new[] { "钻石数量不足！", "今日次数已消耗完，请明日再来！" }, Texts(output, Tip));
@@ -188,7 +188,7 @@ public class BoostTests
         Assert.Equal(5, Regex.Matches(flights[3], "^ +\\d$", RegexOptions.Multiline).Count);
         Assert.Empty(Regex.Matches(flights[4].Split("> show")[0], "^ +\\d$", RegexOptions.Multiline));
         Assert.Equal(new[] { "false", "true", "false" },
-            Regex.Matches(output, "CommonRewardPanel\\(Clone\\) active=(\\S+)").Select(m => m.Groups[1].Value).ToArray());
+            Actives(output, "CommonRewardPanel(Clone)"));
         Assert.InRange((double)game.Player["diamondsNum"], 2100, 3099);
     }
 
@@ -204,7 +204,7 @@ public class BoostTests
             "click FloatingTreasurePanel/root/NoThanksBtn", "show FloatingTreasurePanel", "show CommonRewardPanel");
         // Shown at 30 s, gone at 60 s untouched, back at 90 s; a tap starts the next 30 s.
         Assert.Equal(new[] { "false", "true", "false", "true", "false", "true" },
-            Regex.Matches(output, Regex.Escape(Treasure) + " active=(\\S+)").Select(m => m.Groups[1].Value).ToArray());
+            Actives(output, Treasure));
         string count = Texts(output, "rewardCountText")[0];
         int kind = int.Parse(Regex.Match(output, "icon \\[rewardSprites\\[(\\d)\\]\\]").Groups[1].Value);
         Assert.Contains("countText \"" + count + "\"", output);

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Component and Behaviour: the part of an object, its enabled switch.
+// Stands in for UnityEngine.Component and Behaviour: the part of an object; nothing switches a behaviour off, so each is enabled.
 using UnityEngine.StandIn;
 
 namespace UnityEngine
@@ -18,9 +18,9 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        internal bool on = true, awoken, live; // live: OnEnable sent, OnDisable not yet
+        internal bool awoken, live; // live: OnEnable sent, OnDisable not yet
 
-        public bool enabled { get { return on; } }
-        public bool isActiveAndEnabled { get { return on && !destroyed && go.activeInHierarchy; } }
+        public bool enabled { get { return true; } }
+        public bool isActiveAndEnabled { get { return !destroyed && go.activeInHierarchy; } }
     }
 }

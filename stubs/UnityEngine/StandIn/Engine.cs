@@ -149,7 +149,7 @@ namespace UnityEngine.StandIn
                 b.awoken = true;
                 Send(b, "Awake");
             }
-            if (b.on && !b.destroyed && b.go.activeInHierarchy && !b.live) { b.live = true; Send(b, "OnEnable"); }
+            if (!b.destroyed && b.go.activeInHierarchy && !b.live) { b.live = true; Send(b, "OnEnable"); }
         }
 
         // a built (asset) tree joins the live world and wakes
@@ -299,7 +299,6 @@ namespace UnityEngine.StandIn
                 if (!(c is Transform))
                 {
                     Component n = go.AddRaw(c.GetType());
-                    if (c is Behaviour b) ((Behaviour)n).on = b.on;
                     map[c] = n;
                     pairs.Add((c, n));
                 }
