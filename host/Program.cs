@@ -211,6 +211,6 @@ static class Program
         if (img != null) s += " color=" + img.color.r + "," + img.color.g + "," + img.color.b + "," + img.color.a;
         ScrollRect sr = go.GetComponent<ScrollRect>();
         if (sr != null) s += " scroll=" + sr.horizontalNormalizedPosition.ToString("0.###", CultureInfo.InvariantCulture);
-        Console.WriteLine(s);
+        Console.WriteLine(s + " scale=" + go.transform.localScale);
     }
 }

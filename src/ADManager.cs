@@ -105,7 +105,10 @@ public class ADManager : MonoBehaviour
     }
     public void SetReporter(bool isActive)
     {
-        transform.Find("Reporter").gameObject.SetActive(isActive);
+        // A holder made by Instance has no Reporter child.
+        Transform reporter = transform.Find("Reporter");
+        if (reporter != null)
+            reporter.gameObject.SetActive(isActive);
     }
     private void OnDestroy()
     {

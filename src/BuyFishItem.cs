@@ -46,8 +46,8 @@ public class BuyFishItem : MonoBehaviour
         jinBiPriceText.text = Utils.ConverNum(jinBiPrice, true);
         double diamondPriceVal = ExternalDataManager.FishDataInfo[lv.ToString()].diamondsInit;
         diamondPriceText.text = Utils.ConverNum(diamondPriceVal, false);
-        // Unlocked fish are coin-buyable only up to coinUnlockMaxLv; locked fish show black and
-        // cannot be bought.
+        // Unlocked fish are coin-buyable up to coinUnlockMaxLv and gem-buyable above it; locked
+        // fish show black and cannot be bought.
         if (lv <= Utils.CurPlayerInfo.maxFishLv)
         {
             SetIconWhite();
@@ -57,7 +57,7 @@ public class BuyFishItem : MonoBehaviour
             }
             else
             {
-                SetNoBuy();
+                SetDiamondBuy();
             }
         }
         else

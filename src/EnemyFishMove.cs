@@ -27,6 +27,8 @@ public class EnemyFishMove : MonoBehaviour {
         mRigidbody = GetComponent<Rigidbody2D>();
         // Requires this object to be a child of a FightFish object.
         fightFish = transform.parent.GetComponent<FightFish>();
+        // The map's spawn areas, for when no food fish is left to swim to.
+        fishPosManager = GameObject.Find("FishPosManager").GetComponent<FishPosManager>();
     }
     /// <summary>
     /// The direction starts random. If any other EnemyFish-tagged collider is in range, it is

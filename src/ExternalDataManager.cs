@@ -34,20 +34,21 @@ public static class ExternalDataManager {
     }
 
     /// <summary>
-    /// Logs and returns an empty string when the request already reports an error. Otherwise it
-    /// spins until isDone, blocking the calling thread for the whole read.
+    /// Spins until isDone, blocking the calling thread for the whole read, then logs and returns an
+    /// empty string when the request reports an error.
     /// </summary>
     public static string GetTextForStreamingAssets(string path) {
         string filePath = path;
 
         //使用WWW可以适应各个平台读取
-        WWW www = new WWW(filePath);
-        if (www.error != null) {
-            Debug.LogError("error : "+filePath);
-            return string.Empty;
-        } else {
+        using (WWW www = new WWW(filePath)) {
             while (!www.isDone) { }
-            return www.text;
+            if (www.error != null) {
+                Debug.LogError("error : "+filePath);
+                return string.Empty;
+            } else {
+                return www.text;
+            }
         }
     }
 

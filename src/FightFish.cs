@@ -230,6 +230,7 @@ public class FightFish : MonoBehaviour {
         {
             SetSmallFishCount(1, PlaceInFlock(quanCollider.bounds), null);
         }
+        StartAudoCreateSmallfish();
     }
     /// <summary>
     /// 设置小鱼数量
@@ -374,9 +375,9 @@ public class FightFish : MonoBehaviour {
     /// <param name="scale"></param>
     private void SetQuanScale(bool levelUp, float rate = 1f)
     {
-        // The scale is read at call time but written 0.5 s later. Calls overlapping within that
-        // window start from the same value, so the last one wins.
-        float scale = quanTrans.transform.localScale.x;
+        // The step is worked out now and added to the scale 0.5 s later, so calls overlapping within
+        // that window each add their own step.
+        float scale = 0f;
         if (levelUp)
         {
             scale += 0.3f / 18f * rate;
@@ -390,6 +391,7 @@ public class FightFish : MonoBehaviour {
         mSequence.Append(quanSprite.DOFade(0f, 0.5f));
         mSequence.AppendCallback(() =>
         {
+            scale += quanTrans.localScale.x;
             quanTrans.localScale = new Vector3(scale, scale, scale);
         });
        mSequence.Append(quanSprite.DOFade(1f, 0.5f));

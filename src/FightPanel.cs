@@ -283,11 +283,12 @@ public class FightPanel : BasePanel
             return;
         }
 
-        // A count of 1 or less is dequeued and dropped without a message.
+        // A count of 1 or less is dequeued and dropped without a message, and the next one is shown.
         int count = GameManager.Instance.MyKillCountQueue.Dequeue();
 
         if (count <= 1)
         {
+           ShowMyKillTips();
            return;
         }
 

@@ -96,9 +96,7 @@ public class FishGroupAI : MonoBehaviour
         Vector3 dirSum = Vector3.zero;
         foreach (GameObject go in alignmentNeighbors)
         {
-            // Adds this fish's own heading each time, so dirSum over the count equals transform.up
-            // and alignmentForce comes out zero.
-            dirSum += this.transform.up;
+            dirSum += go.transform.up;
         }
 
         if (alignmentNeighbors.Count > 0)
@@ -142,6 +140,6 @@ public class FishGroupAI : MonoBehaviour
         velocity += acceleration * Time.deltaTime;
         this.transform.up = Vector3.Lerp(this.transform.up, new Vector3(velocity.x, velocity.y, 0),
             rotateSpeed * Time.deltaTime);
-        this.transform.Translate(this.transform.up * velocity.magnitude * Time.deltaTime, Space.Self);
+        this.transform.Translate(this.transform.up * velocity.magnitude * Time.deltaTime, Space.World);
     }
 }

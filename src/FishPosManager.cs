@@ -35,12 +35,11 @@ public class FishPosManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Random.Range with ints excludes the max, so the last spawn anchor is never chosen; with one
-    /// child index stays 0.
+    /// Random.Range with ints excludes the max, so any spawn anchor may be chosen.
     /// </summary>
     public Vector3 GetFoodFishPos(bool isFoodFish = true)
     {
-        int index = UnityEngine.Random.Range(0, transformList.Count - 1);
+        int index = UnityEngine.Random.Range(0, transformList.Count);
         Vector2 randPos = (Vector2)(UnityEngine.Random.insideUnitSphere * UnityEngine.Random.Range(0, 5f) +
                                     transformList[index].position);
         
@@ -48,7 +47,7 @@ public class FishPosManager : MonoBehaviour
         // box tests can still keep the loop going.
         for (int i = 0; !CheckFoodFishPos(randPos, i); i++)
         {
-            index = UnityEngine.Random.Range(0, transformList.Count - 1);
+            index = UnityEngine.Random.Range(0, transformList.Count);
             randPos = (Vector2)(UnityEngine.Random.insideUnitSphere * UnityEngine.Random.Range(0, 5f) +
                                 transformList[index].position);
         }
@@ -106,12 +105,12 @@ public class FishPosManager : MonoBehaviour
     /// </summary>
     public Vector3 GetFishPos()
     {
-        int index = UnityEngine.Random.Range(0, transformList.Count - 1);
+        int index = UnityEngine.Random.Range(0, transformList.Count);
         Vector2 randPos = (Vector2)(UnityEngine.Random.insideUnitSphere * UnityEngine.Random.Range(0, 5f) +
                                     transformList[index].position);
         for (int i = 0; !CheckFishPos(randPos, i); i++)
         {
-            index = UnityEngine.Random.Range(0, transformList.Count - 1);
+            index = UnityEngine.Random.Range(0, transformList.Count);
             randPos = (Vector2)(UnityEngine.Random.insideUnitSphere * UnityEngine.Random.Range(0, 5f) +
                                 transformList[index].position);
         }

@@ -8,6 +8,7 @@ public class FloatingTreasureMove : MonoBehaviour
     public Transform pathTrans;
     private Vector3[] wayPoints;
     private float time = 8;
+    private Tweener pathTween;
     private void Awake()
     {
         // One extra slot repeats the first point so the path returns to its start, so 4 children
@@ -22,6 +23,11 @@ public class FloatingTreasureMove : MonoBehaviour
     private void OnEnable()
     {
         // Each pass takes 8 seconds, and it then plays back and forth forever.
-        transform.DOLocalPath(wayPoints, time, PathType.Linear, PathMode.Full3D, 10).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
+        pathTween = transform.DOLocalPath(wayPoints, time, PathType.Linear, PathMode.Full3D, 10).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
+    }
+    private void OnDisable()
+    {
+        // The next enable starts a new path, so this one stops here.
+        pathTween.Kill();
     }
 }

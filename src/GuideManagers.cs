@@ -219,6 +219,8 @@ public class GuideManagers : MonoBehaviour
             return;
         }
         maskPrefabs.SetActive(false);
+        // The step's target no longer answers a tap, as after a click.
+        EventTriggerListener.GetListener(GuideInfoDict[id].go).ClearOnClickEvent();
         curID = id;
         Utils.CurPlayerInfo.guideID = curID;
     }

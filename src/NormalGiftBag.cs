@@ -50,11 +50,12 @@ public class NormalGiftBag : MonoBehaviour
     private void OnDisable()
     {
         // Stops the sequence when the box is disabled early, so the fish is not granted
-        // afterwards.
+        // afterwards, and hides the open animation, so a restart shows the fall alone.
         if (mSequence != null)
         {
             mSequence.Kill(false);
         }
+        openAnimObj.SetActive(false);
     }
 
     private void enterAnim()

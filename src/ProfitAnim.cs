@@ -47,8 +47,8 @@ public class ProfitAnim : MonoBehaviour
             mSequence.Insert(insertVal, child.DOMove(targetTrans.position, UnityEngine.Random.Range(0.4f, 0.5f)).SetEase(Ease.InQuad).OnComplete(() =>
             {
                 child.gameObject.SetActive(false);
-                mSequence.Append(targetTrans.DOScale(Vector3.one * 1.5f, 0.1f));
-                mSequence.Append(targetTrans.DOScale(Vector3.one, 0.1f));
+                // The playing sequence takes no more tweens, so the pulse runs in its own.
+                DOTween.Sequence().Append(targetTrans.DOScale(Vector3.one * 1.5f, 0.1f)).Append(targetTrans.DOScale(Vector3.one, 0.1f));
             }));
             // With 10 coins the last flight starts at about 0.2 + 9 × 0.1 = 1.1s.
             insertVal += UnityEngine.Random.Range(0.08f, 0.12f);

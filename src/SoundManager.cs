@@ -138,8 +138,9 @@ public class SoundManager : MonoBehaviour
 
     public void PlayFightBgm()
     {
-        // The switch is read only when starting. A track already playing is not stopped here.
-        if (!SoundIsOpen())
+        // The switch is read only when starting. A track already playing is not stopped here. A
+        // manager made by Instance has no clips.
+        if (!SoundIsOpen() || fightBgm == null)
         {
             return;
         }
@@ -165,6 +166,9 @@ public class SoundManager : MonoBehaviour
         // Unknown names are logged and ignored, not thrown.
         if (audioClipDict.ContainsKey(clipName))
         {
+            // A manager made by Instance has no clips to play.
+            if (audioClipDict[clipName] == null)
+                return;
             AudioSource tmpAudioSource = GetAudioSource();
             tmpAudioSource.clip = audioClipDict[clipName];
             tmpAudioSource.clip.LoadAudioData();

@@ -20,6 +20,8 @@ public class SpineText : MonoBehaviour
     {
         yield return new WaitForSeconds(3);
         GameObject obj = Object.Instantiate(gameObject);
+        // The copy keeps the animation but not this script, so it does not copy itself again.
+        Destroy(obj.GetComponent<SpineText>());
         obj.transform.position = new Vector3(0,2,0);
     }
     // Update is called once per frame

@@ -42,6 +42,12 @@ public class TaskItem : MonoBehaviour
         {
             return;
         }
+        // Exact type match, so subclasses of DailyTask are not included. The day's reset comes
+        // first, so the button and progress below show the reset state.
+        if (mTask.GetType()==typeof(DailyTask))
+        {
+            mTask.initInfo();
+        }
         taskNameText.text = mTask.taskName;
         taskDescText.text = mTask.taskDesc;
         //进度
@@ -70,11 +76,6 @@ public class TaskItem : MonoBehaviour
         }
         else {
             getBtn.gameObject.SetActive(false);
-        }
-        // Exact type match, so subclasses of DailyTask are not included.
-        if (mTask.GetType()==typeof(DailyTask))
-        {
-            mTask.initInfo();
         }
     
         rewardObj.SetActive(!mTask.isGetReward);

@@ -206,8 +206,9 @@ public static class Utils
 
 
     /// <summary>
-    /// Keeps the first count characters, and one more when the dot falls inside them, so the kept
-    /// digit count stays the same: ("45.60", 3) gives "45.6", ("123.45", 3) gives "123".
+    /// Keeps the first count characters, and one more when the dot falls inside them and the string
+    /// has one, so the kept digit count stays the same: ("45.60", 3) gives "45.6", ("123.45", 3)
+    /// gives "123", ("1.5", 3) gives "1.5".
     /// </summary>
     public static string SubNumString(string numString, bool isSub, int count)
     {
@@ -221,7 +222,7 @@ public static class Utils
         {
             string tempStr = numString.Substring(0, count);
             resStr = tempStr;
-            if (tempStr.Contains("."))
+            if (tempStr.Contains(".") && count < numString.Length)
             {
                 resStr = numString.Substring(0, count + 1);
             }

@@ -33,6 +33,10 @@ public class BattleTests
         Assert.Contains("[android] showAd(0, -1)", ad);
         // one food fish at most has come near the player yet
         Assert.InRange(Count(After(ad, school), "smallFishPrefab"), 5, 6);
+        // A school of 5 and nothing eaten: two level-ups in one frame, and the ring grows 0.3/18 for each.
+        string two = Map("0.01,0.01", food: false).Play("wait 3", Fight, "click GetInitFishsFtPanel/root/watchADBtn", "wait 2",
+            "show PlayerParent/Player/Fish/quan");
+        Assert.Equal("(0.33, 0.33, 0.33)", Shows(two, "Player/Fish/quan", "scale")[0]);
 
         string none = new HostRun().Play("wait 3", Fight, NoAd, "wait 0.3", school);
         Assert.DoesNotContain("showAd(0", none);
@@ -75,6 +79,12 @@ public class BattleTests
         Assert.True(n > 0);
         Assert.Equal(1 + n / 2 + "级", Text(o, "infoUI(Clone)/levelText"));
         Assert.NotEqual("0", Text(o, "CoinsCount/countText"));
+
+        // A level-5 fish (FishData additional 30) adds one to its school every 30 s by itself; here nothing is eaten.
+        var lone = Map("0.01,0.01", food: false);
+        lone.EditPlayer(p => p["selectFishLevel"] = 5);
+        o = lone.Play("wait 3", Fight, NoAd, "wait 12", school, "wait 30", school);
+        Assert.Equal(new[] { 0, 1 }, new[] { Count(o, "smallFishPrefab") - Count(After(o, school), "smallFishPrefab"), Count(After(o, school), "smallFishPrefab") });
     }
 
     [Fact]

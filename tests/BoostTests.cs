@@ -198,13 +198,14 @@ public class BoostTests
         var game = new HostRun();
         game.Save("{\"jinBiNum\":0.0}");
         string output = game.Play("wait 29", "show " + Treasure, "wait 2", "show " + Treasure, "wait 30", "show " + Treasure,
-            "wait 30", "show " + Treasure, "click " + Treasure, "wait 0.5", "show FloatingTreasurePanel/root/rewardCountText",
+            "wait 2", "show " + Treasure, "wait 28", "show " + Treasure, "click " + Treasure, "wait 0.5", "show FloatingTreasurePanel/root/rewardCountText",
             "click FloatingTreasurePanel/root/getBtn", "wait 1", "tree " + Reward, "click CommonRewardPanel/root/getBtn", "wait 2",
             "show " + Treasure, "wait 28", "show " + Treasure, "click " + Treasure, "wait 0.5",
             "click FloatingTreasurePanel/root/NoThanksBtn", "show FloatingTreasurePanel", "show CommonRewardPanel");
-        // Shown at 30 s, gone at 60 s untouched, back at 90 s; a tap starts the next 30 s.
-        Assert.Equal(new[] { "false", "true", "false", "true", "false", "true" },
+        // Shown at 30 s, gone at 60 s untouched (its path stopped), back at 90 s; a tap starts the next 30 s.
+        Assert.Equal(new[] { "false", "true", "false", "false", "true", "false", "true" },
             Actives(output, Treasure));
+        Assert.Equal(Shows(output, Treasure, "pos")[2], Shows(output, Treasure, "pos")[3]);
         string count = Texts(output, "rewardCountText")[0];
         int kind = int.Parse(Regex.Match(output, "icon \\[rewardSprites\\[(\\d)\\]\\]").Groups[1].Value);
         Assert.Contains("countText \"" + count + "\"", output);

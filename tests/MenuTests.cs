@@ -11,22 +11,24 @@ public class MenuTests
     public void ShopBuysUnlockedLevelsIntoTheFirstEmptyPit()
     {
         var game = new HostRun();
-        game.EditPlayer(p => { p["jinBiNum"] = 1000; p["pitCount"] = 2; p["maxFishLv"] = 8; p["coinUnlockMaxLv"] = 4; });
+        game.EditPlayer(p => { p["jinBiNum"] = 1000; p["diamondsNum"] = 300; p["pitCount"] = 3; p["maxFishLv"] = 8; p["coinUnlockMaxLv"] = 4; });
         const string row = "ShopPanel/root/Content/";
         string output = game.Play("wait 3", "click ShopBtn", "wait 1",
+            "show " + row + "5/noBuyBtn", "click " + row + "5/buyFishByDiamondBtn", "show TipsPanel/Text", "wait 2",
             "click " + row + "1/buyFishByJinBiBtn", "show TipsPanel/Text", "wait 2",
             "click " + row + "4/buyFishByJinBiBtn", "show TipsPanel/Text", "wait 2",
             "click " + row + "1/buyFishByJinBiBtn", "show TipsPanel/Text",
-            "show " + row + "1/buyFishByJinBiBtn/JinBiPriceText", "show " + row + "5/noBuyBtn",
-            "show " + row + "5/fishIcon", "show " + row + "9/fishIcon", "click " + row + "9/buyFishByJinBiBtn");
-        Assert.Equal(new[] { "购买成功！", "金币不足！", "鱼槽已满！" }, Shows(output, "TipsPanel/Text", "text"));
+            "show " + row + "1/buyFishByJinBiBtn/JinBiPriceText", "show " + row + "5/fishIcon", "show " + row + "9/fishIcon", "click " + row + "9/buyFishByJinBiBtn");
+        Assert.Equal(new[] { "购买成功！", "购买成功！", "金币不足！", "鱼槽已满！" }, Shows(output, "TipsPanel/Text", "text"));
         Assert.Equal("330", HostRun.Text(output, "1/buyFishByJinBiBtn/JinBiPriceText"));
-        Assert.Equal("true", Shows(output, "5/noBuyBtn", "active")[0]);
+        // Level 5 is reached but above the coin unlock: it is sold for diamonds.
+        Assert.Equal("false", Active(output, "5/noBuyBtn"));
+        Assert.Equal(14, (double)game.Player["diamondsNum"]);
         Assert.Equal("1,1,1,1", Shows(output, "5/fishIcon", "color")[0]);
         Assert.Equal("0,0,0,1", Shows(output, "9/fishIcon", "color")[0]);
         Assert.Contains("refused: " + row + "9/buyFishByJinBiBtn (inactive)", output);
         Assert.Equal(1, (int)game.Player["buyFishCountList"][0]);
-        Assert.Equal(new[] { 1, 1, 0 }, game.Player["curFishsInPit"].OfType<JsonData>().Take(3).Select(j => (int)j));
+        Assert.Equal(new[] { 1, 5, 1, 0 }, game.Player["curFishsInPit"].OfType<JsonData>().Take(4).Select(j => (int)j));
     }
 
     [Fact]

@@ -23,6 +23,7 @@ public class RulesTests
     [InlineData(250, false, "250")]
     [InlineData(12.5, false, "12.50")]
     [InlineData(123.45, true, "123")]
+    [InlineData(1.5, true, "1.5")]
     [InlineData(1000, false, "1.00K")]
     [InlineData(45600, true, "45.6K")]
     [InlineData(1e6, false, "1.00M")]

@@ -56,6 +56,15 @@ public class StartTests
         double[] coins = Nums(game.Play("wait 3", "show " + Coins, "wait 9", "show " + Coins), Coins);
         // Nine seconds are three payouts of the level-1 fish's profit (4).
         Assert.Equal(12, coins[1] - coins[0]);
+
+        // A scene without ADManager and SoundManager: Instance makes bare ones, with no Reporter or clips.
+        var bare = new HostRun().WithAssets(a => File.WriteAllLines(Path.Combine(a, "Scenes", "0.txt"),
+            File.ReadAllLines(Path.Combine(a, "Scenes", "0.txt")).Where(l => !l.StartsWith("ADManager") && !l.StartsWith("SoundManager"))));
+        bare.Save("{\"jinBiNum\":0.0}");
+        string output = bare.Play("wait 3", "show " + Coins, "wait 9", "show " + Coins);
+        Assert.DoesNotContain("[exception]", output);
+        coins = Nums(output, Coins);
+        Assert.Equal(12, coins[1] - coins[0]);
     }
 
     [Fact]

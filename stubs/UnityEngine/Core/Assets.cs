@@ -42,7 +42,7 @@ namespace UnityEngine
         public void Stop() { playing = false; }
     }
 
-    public class WWW
+    public class WWW : System.IDisposable
     {
         public WWW(string url)
         {
@@ -53,6 +53,8 @@ namespace UnityEngine
         public bool isDone { get { return true; } }
         public string text { get; } = "";
         public string error { get; }
+        // the file is read whole in the constructor: nothing is left open
+        public void Dispose() { }
     }
 }
 
