@@ -84,7 +84,9 @@ public class BattleTests
         var lone = Map("0.01,0.01", food: false);
         lone.EditPlayer(p => p["selectFishLevel"] = 5);
         o = lone.Play("wait 3", Fight, NoAd, "wait 12", school, "wait 30", school);
-        Assert.Equal(new[] { 0, 1 }, new[] { Count(o, "smallFishPrefab") - Count(After(o, school), "smallFishPrefab"), Count(After(o, school), "smallFishPrefab") });
+        int later = Count(After(o, school), "smallFishPrefab");
+        Assert.Equal(0, Count(o, "smallFishPrefab") - later);
+        Assert.Equal(1, later);
     }
 
     [Fact]
